@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -71,6 +70,7 @@ public class Game : MonoBehaviour
 				// Add throws on a duplicate chapter name.
 				chapters.Add(chap, new Chapter(chap));
 				chapters[chap].AddLevels(chapterLevelQuantity[ctr]);
+				gameProgress.chapters.Add(chap, new ChapterProgress());
 				ctr++;
 			}
 			

@@ -45,7 +45,7 @@ public class Shooter : MonoBehaviour {
 	{
 		
 		//check game mode just in case there's a bug with the inspector
-		if (gm.gameMode == GameMode.Normal)
+		if (gm.gameMode == GameMode.Levels)
 		{
 			FireScript();
 			

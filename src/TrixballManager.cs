@@ -221,7 +221,7 @@ public class TrixballManager : MonoBehaviour {
 	}
 	
 	public void RestartTrixball () {
-		Application.LoadLevel("Trixball");
+		Application.LoadLevel("Trixball 0");
 	}
 	
 	public void RingCollect () {

@@ -62,7 +62,7 @@ namespace HHConfig
 
         public static RemoteConfig ParseRemoteConfig(LocalConfig localConfig, TextAsset remoteConfigTextAsset)
         {
-            return null;
+            return ParseRemoteConfig(localConfig, remoteConfigTextAsset.text);
         }
 
         public static RemoteConfig ParseRemoteConfig(LocalConfig localConfig, string remoteConfigText)

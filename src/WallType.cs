@@ -1,0 +1,6 @@
+public enum WallType
+{
+	Steel,
+	Superbounce,
+	Ghost
+}
