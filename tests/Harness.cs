@@ -1,6 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Threading.Tasks;
+using System.Xml.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -34,4 +37,41 @@ public abstract class PlayerTest : IDisposable
 	protected static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
 	protected static T[] FindAll<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectsOfType<T>(); }
 	protected static string Text(string name) { return FindAll<UILabel>().First(l => l.name == name).text; }
+}
+
+/// <summary>The remote config server's replacement: serves the stubs/remote-config folder on the address
+/// that LocalConfig.xml names.</summary>
+sealed class RemoteConfigServer : IDisposable
+{
+	readonly HttpListener listener = new HttpListener();
+
+	public RemoteConfigServer()
+	{
+		Uri url = new Uri(XElement.Load(Path.Combine(AppContext.BaseDirectory, "Resources", "LocalConfig.xml")).Element("remoteConfigUrl").Value);
+		string folder = AppContext.BaseDirectory;
+		while (!Directory.Exists(Path.Combine(folder, "stubs")))
+			folder = Path.GetDirectoryName(folder.TrimEnd('/'));
+		folder = Path.Combine(folder, "stubs", "remote-config");
+		listener.Prefixes.Add(url.GetLeftPart(UriPartial.Authority) + "/");
+		listener.Start();
+		Task.Run(() => {
+			while (listener.IsListening) {
+				HttpListenerContext context;
+				try {
+					context = listener.GetContext();
+				} catch (HttpListenerException) {
+					return;
+				} catch (ObjectDisposedException) {
+					return;
+				}
+				string file = Path.Combine(folder, context.Request.Url.AbsolutePath.TrimStart('/'));
+				byte[] body = File.Exists(file) ? File.ReadAllBytes(file) : new byte[0];
+				context.Response.StatusCode = File.Exists(file) ? 200 : 404;
+				context.Response.OutputStream.Write(body, 0, body.Length);
+				context.Response.Close();
+			}
+		});
+	}
+
+	public void Dispose() { listener.Close(); }
 }

@@ -28,9 +28,8 @@ namespace UnityEngine
 		/// <summary>Forgets every object, timer and setting: a fresh engine.</summary>
 		public static void Reset()
 		{
-			foreach (GameObject g in objects)
-				g.destroyed = true;
-			objects.Clear();
+			foreach (GameObject g in objects.ToList())
+				DestroyNow(g);
 			coroutines.Clear();
 			invokes.Clear();
 			destroys.Clear();
