@@ -22,16 +22,27 @@ public abstract class PlayerTest : IDisposable
 	/// <summary>Starts at the scene (or the intro), then runs the commands; returns what was printed.</summary>
 	protected string Play(string scene, params string[] commands)
 	{
+		output.GetStringBuilder().Clear();
 		Player.Start(scene);
-		return Run(commands);
+		Run(commands);
+		return output.ToString();
 	}
 
+	/// <summary>Runs the commands; returns what they printed.</summary>
 	protected string Run(params string[] commands)
 	{
-		output.GetStringBuilder().Clear();
+		int from = output.GetStringBuilder().Length;
 		foreach (string c in commands)
 			Player.Execute(c);
-		return output.ToString();
+		return output.ToString().Substring(from);
+	}
+
+	/// <summary>A marble from the launcher's prefab, put at the point with the velocity.</summary>
+	protected static Marble Drop(float x, float y, float vx = 0, float vy = 0)
+	{
+		GameObject marble = (GameObject)UnityEngine.Object.Instantiate(Find<Shooter>().ball, new Vector3(x, y, 0), Quaternion.identity);
+		marble.GetComponent<Rigidbody2D>().velocity = new Vector2(vx, vy);
+		return marble.GetComponent<Marble>();
 	}
 
 	protected static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }

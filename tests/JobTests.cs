@@ -94,7 +94,7 @@ public class JobTests : PlayerTest
 		Assert.True(sw.gravityUpArrows.activeSelf);
 		Assert.False(sw.gravityDownArrows.activeSelf);
 		Assert.Equal(sw.gravityUp, sw.switchSprite.sprite);
-		GameObject marble = (GameObject)Object.Instantiate(Find<Shooter>().ball, new Vector3(0, 0, 0), Quaternion.identity);
+		Marble marble = Drop(0, 0);
 		Run("wait 0.2");
 		Assert.True(marble.GetComponent<Rigidbody2D>().velocity.y > 1);
 	}
