@@ -28,6 +28,8 @@ public abstract class PlayerTest : IDisposable
 		return output.ToString();
 	}
 
+	protected string Output { get { return output.ToString(); } }
+
 	/// <summary>Runs the commands; returns what they printed.</summary>
 	protected string Run(params string[] commands)
 	{
