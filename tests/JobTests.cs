@@ -193,7 +193,7 @@ public class JobTests : PlayerTest
 
 	class Holder : MonoBehaviour
 	{
-		public Camera camera;
+		public Camera viewer;
 		public GameObject tagged;
 	}
 
@@ -207,7 +207,7 @@ public class JobTests : PlayerTest
 		GameObject grandchild = new GameObject("Grandchild") { tag = "Respawn" };
 		grandchild.transform.parent = child.transform;
 		Camera camera = grandchild.AddComponent<Camera>();
-		FieldInfo cameraField = typeof(Holder).GetField("camera"), objectField = typeof(Holder).GetField("tagged");
+		FieldInfo cameraField = typeof(Holder).GetField("viewer"), objectField = typeof(Holder).GetField("tagged");
 		Component below = child.transform;
 
 		Assert.Same(camera, new InjectByType().FindDependency(holder, cameraField));

@@ -124,22 +124,22 @@ namespace UnityEngine
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 
-		/// <summary>Calls the method on every behaviour of this object.</summary>
+		/// <summary>Calls the method on every behaviour of this object, if it is active.</summary>
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
 			Deliver(new[] { this }, methodName, value, options);
 		}
 
-		/// <summary>Calls the method on every behaviour of this object and of its active children.</summary>
+		/// <summary>Calls the method on every behaviour of this object and of its children, active ones only.</summary>
 		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
-			Deliver(Engine.Hierarchy(this).Where(g => g.activeInHierarchy), methodName, value, options);
+			Deliver(Engine.Hierarchy(this), methodName, value, options);
 		}
 
 		static void Deliver(IEnumerable<GameObject> targets, string methodName, object value, SendMessageOptions options)
 		{
 			bool received = false;
-			foreach (GameObject g in targets.ToList())
+			foreach (GameObject g in targets.Where(g => g.activeInHierarchy).ToList())
 				foreach (MonoBehaviour b in g.components.OfType<MonoBehaviour>().ToList())
 					received |= Engine.Call(b, methodName, value);
 			if (!received && options == SendMessageOptions.RequireReceiver)
