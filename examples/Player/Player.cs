@@ -26,6 +26,13 @@ public static class Player
 		Engine.Frame();
 	}
 
+	/// <summary>A frame, and when it loads a level, the new scene's first frame too.</summary>
+	static void Step()
+	{
+		if (Engine.Frame())
+			Engine.Frame();
+	}
+
 	/// <summary>Runs one command; false once the program is to end.</summary>
 	public static bool Execute(string line)
 	{
@@ -50,11 +57,11 @@ public static class Player
 			break;
 		case "key":
 			Input.PressKey(KeyCode.Escape);
-			Engine.Frame();
+			Step();
 			break;
 		case "wait":
 			for (int i = 0; i < Math.Round(n[0] / Time.fixedDeltaTime); i++)
-				Engine.Frame();
+				Step();
 			break;
 		case "show":
 			Show();
@@ -81,15 +88,14 @@ public static class Player
 			game.currentLevel = int.Parse(scene.Substring(space + 1));
 		}
 		Application.LoadLevel(scene);
-		Engine.Frame();
-		Engine.Frame();
+		Step();
 	}
 
 	/// <summary>One frame with the mouse at a world point of the board.</summary>
 	static void Mouse(float x, float y, bool held)
 	{
 		Input.SetMouse(Camera.main.WorldToScreenPoint(new Vector3(x, y, 0)), held);
-		Engine.Frame();
+		Step();
 	}
 
 	/// <summary>What a UI button bound to Type.Method does.</summary>
@@ -107,10 +113,10 @@ public static class Player
 		} catch (TargetInvocationException e) {
 			Debug.LogException(e.InnerException);
 		}
-		Engine.Frame();
+		Step();
 	}
 
-	/// <summary>What the screen shows: the scene, its visible widgets, the sound, the board and the marbles.</summary>
+	/// <summary>What the screen shows: the scene, its visible widgets, the music, the board, its zones, walls and marbles.</summary>
 	static void Show()
 	{
 		Console.WriteLine("scene: " + Application.loadedLevelName);
@@ -124,7 +130,10 @@ public static class Player
 			Console.WriteLine("board: " + (b.boardBGRenderer.material.mainTexture != null ? b.boardBGRenderer.material.mainTexture.name : "blank"));
 		foreach (GravityBounds g in UnityEngine.Object.FindObjectsOfType<GravityBounds>())
 			Console.WriteLine("gravity zone: " + g.gravity);
+		foreach (Wall w in UnityEngine.Object.FindObjectsOfType<Wall>())
+			Console.WriteLine(w.name + ": at " + w.transform.position + ", size " + (Vector2)w.transform.localScale
+				+ ", turned " + ((2 * Math.Atan2(w.transform.rotation.z, w.transform.rotation.w) * 180 / Math.PI + 720) % 360).ToString("F0"));
 		foreach (Marble m in UnityEngine.Object.FindObjectsOfType<Marble>())
-			Console.WriteLine("marble: " + m.transform.position);
+			Console.WriteLine("marble: " + m.transform.position + ", speed " + m.velocity.ToString("F1") + (m.audio.isPlaying ? ", sound " + m.audio.clip.name : ""));
 	}
 }

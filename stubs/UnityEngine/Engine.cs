@@ -78,8 +78,9 @@ namespace UnityEngine
 		}
 
 		/// <summary>One frame of Time.fixedDeltaTime: Start, FixedUpdate and physics, OnMouseDown, Update,
-		/// coroutines and Invoke, LateUpdate, then the deferred destroys and level load.</summary>
-		public static void Frame()
+		/// coroutines and Invoke, LateUpdate, then the deferred destroys and level load. Says whether a
+		/// level was loaded.</summary>
+		public static bool Frame()
 		{
 			frameCount++;
 			Time.deltaTime = Time.fixedDeltaTime * Time.timeScale;
@@ -116,11 +117,12 @@ namespace UnityEngine
 				destroys.Remove(d);
 				DestroyNow(d.Item1);
 			}
-			if (levelToLoad != null) {
-				string name = levelToLoad;
-				levelToLoad = null;
-				LoadScene(name);
-			}
+			if (levelToLoad == null)
+				return false;
+			string name = levelToLoad;
+			levelToLoad = null;
+			LoadScene(name);
+			return true;
 		}
 
 		static IEnumerable<MonoBehaviour> Behaviours()
