@@ -110,10 +110,8 @@ namespace UnityEngine
 			return inside;
 		}
 
-		IEnumerable<Tuple<Vector2, Vector2>> Segments()
+		static IEnumerable<Tuple<Vector2, Vector2>> Segments(Vector2[] pts, bool closed)
 		{
-			bool closed;
-			Vector2[] pts = Outline(out closed);
 			for (int i = 0; i + 1 < pts.Length; i++)
 				yield return Tuple.Create(pts[i], pts[i + 1]);
 			if (closed && pts.Length > 2)
@@ -129,13 +127,14 @@ namespace UnityEngine
 				return -1;
 			Vector2 c;
 			float r, best = -1;
+			bool closed;
 			if (IsCircle(out c, out r)) {
 				Vector2 oc = origin - c;
 				float b = Vector2.Dot(oc, dir), disc = b * b - (oc.sqrMagnitude - r * r);
 				float t = disc < 0 ? -1 : -b - (float)Math.Sqrt(disc);
 				return t >= 0 ? t : -1;
 			}
-			foreach (var s in Segments()) {
+			foreach (var s in Segments(Outline(out closed), closed)) {
 				Vector2 e = s.Item2 - s.Item1, w = s.Item1 - origin;
 				float den = dir.x * e.y - dir.y * e.x;
 				if (Math.Abs(den) < 1e-9f)
@@ -160,9 +159,11 @@ namespace UnityEngine
 				normal = apart == Vector2.zero ? new Vector2(0, 1) : apart.normalized;
 				return depth > 0;
 			}
+			bool closed;
+			Vector2[] pts = Outline(out closed);
 			Vector2 nearest = center;
 			float best = float.PositiveInfinity;
-			foreach (var s in Segments()) {
+			foreach (var s in Segments(pts, closed)) {
 				Vector2 e = s.Item2 - s.Item1;
 				float t = e.sqrMagnitude > 0 ? Mathf.Clamp01(Vector2.Dot(center - s.Item1, e) / e.sqrMagnitude) : 0;
 				Vector2 q = s.Item1 + e * t;
@@ -171,9 +172,7 @@ namespace UnityEngine
 					nearest = q;
 				}
 			}
-			bool closed;
-			Outline(out closed);
-			if (closed && OverlapPoint(center)) {
+			if (closed && Inside(pts, center)) {
 				normal = (nearest - center).normalized;
 				depth = best + radius;
 				return true;
