@@ -270,8 +270,9 @@ public class Marble : MonoBehaviour {
 	{
 		if(other.gameObject.tag == "Diamond")
 		{
-			// Entering the first stored gem again is ignored.
-			if(diamonds[0] == null || (diamonds[0] != null && diamonds[0].gameObject != other.gameObject))
+			// Entering a stored gem again is ignored.
+			if((diamonds[0] == null || (diamonds[0] != null && diamonds[0].gameObject != other.gameObject))
+				&& (diamonds[1] == null || diamonds[1].gameObject != other.gameObject))
 			{
 				IncreaseRank();
 	

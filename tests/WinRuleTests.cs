@@ -31,6 +31,10 @@ public class WinRuleTests : PlayerTest
 		Marble gems = Drop(3.5f, 3);
 		Run("wait 0.04");
 		gems.transform.position = new Vector3(6.5f, -0.3f, 0);
+		Run("wait 0.04");
+		gems.transform.position = new Vector3(6.5f, 1, 0);
+		Run("wait 0.04");
+		gems.transform.position = new Vector3(6.5f, -0.3f, 0);
 		string log = Run("wait 0.04") + HitTarget();
 		Assert.Equal("Excellent!", Text("Win"));
 		Assert.DoesNotContain("NO_GEMS", log);
