@@ -58,7 +58,6 @@ public class Shooter : MonoBehaviour {
 			if(gm.totalMarbles <= 0)
 			{
 				FireScript();
-				gm.tm.trixIndShaft.RemoveTrix();
 			}
 			else
 			{
@@ -104,6 +103,7 @@ public class Shooter : MonoBehaviour {
 			if(gm.gameMode == GameMode.Trixball)
 			{
 				gm.tm.NewShot();
+				gm.tm.trixIndShaft.RemoveTrix();
 			}
 			
 		}
