@@ -30,9 +30,9 @@ public class IntroLevel : MonoBehaviour {
 	
 	void Update(){
 		if(curtainRising){
-			// Based on Time.time, which counts from app start. For example, 0.3 s after the wait
-			// it gives 800*(1-0.345)=524. Rising stops once the height drops below 70.
-			topCurtain.height = (int)(800 * (1-(Time.time - curtainRiseWait)* 1.15f));
+			// Based on the time since the scene loaded. For example, 0.3 s after the wait it gives
+			// 800*(1-0.345)=524. Rising stops once the height drops below 70.
+			topCurtain.height = (int)(800 * (1-(Time.timeSinceLevelLoad - curtainRiseWait)* 1.15f));
 		}
 		if(topCurtain.height < 70){
 			curtainRising = false;

@@ -59,6 +59,7 @@ namespace UnityEngine
 			foreach (GameObject g in objects.Where(g => g.transform.parent == null && !g.keptOnLoad).ToList())
 				DestroyNow(g);
 			Application.loadedLevelName = name;
+			Time.levelLoadedAt = Time.time;
 			building = true;
 			try {
 				sceneBuilder(name);
@@ -316,6 +317,8 @@ namespace UnityEngine
 	{
 		public static float deltaTime { get; internal set; }
 		public static float time { get; internal set; }
+		internal static float levelLoadedAt;
+		public static float timeSinceLevelLoad { get { return time - levelLoadedAt; } }
 		public static float timeScale { get; set; } = 1;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 	}
