@@ -114,7 +114,7 @@ public class GameManager : MonoBehaviour {
 		for (int c = 0; c < tutorials.childCount; c++) {
 			tutorials.GetChild(c).gameObject.SetActive(false);
 		}
-		if ((bool)tutorials.Find(Application.loadedLevelName)) {
+		if (tutorials.Find(Application.loadedLevelName)) {
 			Debug.Log ("Found " + Application.loadedLevelName);
 			Debug.Log(Application.loadedLevelName);
 			tutorials.Find(Application.loadedLevelName).gameObject.SetActive(true);
@@ -197,8 +197,8 @@ public class GameManager : MonoBehaviour {
 		
 		// Moves the launcher's world position into UI space through screen coordinates, so the
 		// recharge circle sits over the launcher.
-		Vector2 launchTimerLocation = (Vector2)Camera.main.WorldToScreenPoint(launcher.position);
-		launchTimer.position = uiCamera.ScreenToWorldPoint((Vector3)launchTimerLocation);
+		Vector2 launchTimerLocation = Camera.main.WorldToScreenPoint(launcher.position);
+		launchTimer.position = uiCamera.ScreenToWorldPoint(launchTimerLocation);
 
 		allNails = FindObjectsOfType<Nail>();
 		
@@ -515,7 +515,7 @@ public class GameManager : MonoBehaviour {
 	public AudioClip yahoo;
 	public AudioClip bell;
 	
-	public System.Collections.IEnumerator WinScreen(){
+	public IEnumerator WinScreen(){
 		winScreen.SetActive(true);
 		TweenAlpha.Begin(winScreen, 0f, 0f);
 		

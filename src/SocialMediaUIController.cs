@@ -125,7 +125,7 @@ public class SocialMediaUIController : MonoBehaviour {
 		}
 		else
 		{
-			TextureTarget((Texture)www.texture);
+			TextureTarget(www.texture);
 		}
 	}
 
