@@ -54,8 +54,8 @@ public class GameManager : MonoBehaviour {
 	private Nail nail2;
 	private Nail nailGlow;
 	
-	private Vector3 nailTransform1;
-	private Vector3 nailTransform2;
+	private Vector3 nailPosition1;
+	private Vector3 nailPosition2;
 	
 	private ElasticType elasticType;
 	
@@ -223,8 +223,8 @@ public class GameManager : MonoBehaviour {
 		
 		// A negative layer mask (-512) is all bits set except bit 9, so this check skips layer 9,
 		// the layer the wall check on mouse-up tests.
-		elasticOverlapsWall = Physics2D.Raycast(nailTransform1, (mousePoint - nailTransform1),(nailTransform1 - mousePoint).magnitude,-512); 
-		Debug.DrawLine(nailTransform1, mousePoint);
+		elasticOverlapsWall = Physics2D.Raycast(nailPosition1, (mousePoint - nailPosition1),(nailPosition1 - mousePoint).magnitude,-512); 
+		Debug.DrawLine(nailPosition1, mousePoint);
 
 		if(!winLevel){
 			// Clicks over UI, whether seen by the EventSystem or by NGUI, never reach the board.
@@ -312,12 +312,12 @@ public class GameManager : MonoBehaviour {
 					nail2 = NearestNailDetection(hit.point);
 					
 					if(nail2 != null){
-						nailTransform2 = nail2.transform.position;
+						nailPosition2 = nail2.transform.position;
 						
-						nailTransform2 = new Vector3(nailTransform2.x, nailTransform2.y, 0);
+						nailPosition2 = new Vector3(nailPosition2.x, nailPosition2.y, 0);
 						
-						RaycastHit2D wallCheck = Physics2D.Raycast(nailTransform1, nailTransform2 - nailTransform1, Vector3.Distance(nailTransform2, nailTransform1), 1 << 9); 
-						Debug.DrawLine(nailTransform1, nailTransform2);
+						RaycastHit2D wallCheck = Physics2D.Raycast(nailPosition1, nailPosition2 - nailPosition1, Vector3.Distance(nailPosition2, nailPosition1), 1 << 9); 
+						Debug.DrawLine(nailPosition1, nailPosition2);
 						
 						// Dropping the band on the nail it started from throws it away.
 						if(nail1 == nail2){
@@ -357,7 +357,7 @@ public class GameManager : MonoBehaviour {
 					g = Instantiate(elasticBandGameObject) as GameObject;
 					break;
 				}
-				g.transform.position = nailTransform1;
+				g.transform.position = nailPosition1;
 				currentElastic = g.GetComponent<ElasticBand>();
 				
 				currentElastic.SetActive(true);
@@ -383,7 +383,7 @@ public class GameManager : MonoBehaviour {
 							ResetElasticButtons();
 
 							allElastics.Add(currentElastic);
-							currentElastic.SetOnNail(2, nailTransform2);
+							currentElastic.SetOnNail(2, nailPosition2);
 							
 							currentElastic.SetActive(false);
 							currentElastic.nailConnection = s;
@@ -457,10 +457,10 @@ public class GameManager : MonoBehaviour {
 		}else{
 			ShowWarning("You don't have any more of that kind of band left!");
 		}
-		nailTransform1 = nail.transform.position;
+		nailPosition1 = nail.transform.position;
 		
 		// z is flattened to 0 so the 2D raycasts and the band lie in the board's plane.
-		nailTransform1 = new Vector3(nailTransform1.x, nailTransform1.y, 0);
+		nailPosition1 = new Vector3(nailPosition1.x, nailPosition1.y, 0);
 	}
 	
 	public void Win(){

@@ -174,17 +174,17 @@ public class Marble : MonoBehaviour {
 		switch(coll.gameObject.tag)
 		{
 		case "Band":
-			ElasticBand ebTwo = coll.transform.parent.gameObject.GetComponent<ElasticBand>();
+			ElasticBand eb = coll.transform.parent.gameObject.GetComponent<ElasticBand>();
 			// Longer bands bounce at a lower pitch; volume never drops below 0.2.
-			ebTwo.HitSound(Mathf.Sqrt(18/ebTwo.length), Mathf.Clamp(velocity/3f, 0.2f,1f));
-			switch(ebTwo.elasticType)
+			eb.HitSound(Mathf.Sqrt(18/eb.length), Mathf.Clamp(velocity/3f, 0.2f,1f));
+			switch(eb.elasticType)
 			{
 			case ElasticType.MetalBeam:
 				StartMetalRoll(coll);
-				metalRollElastic = ebTwo;
+				metalRollElastic = eb;
 				break;
 			case ElasticType.Superbounce:
-				iTween.PunchScale(ebTwo.elasticMesh.gameObject, iTween.Hash("y", 2f, "time", 0.3f));
+				iTween.PunchScale(eb.elasticMesh.gameObject, iTween.Hash("y", 2f, "time", 0.3f));
 				break;
 			}
 			break;
