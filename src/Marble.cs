@@ -156,7 +156,7 @@ public class Marble : MonoBehaviour {
 		{
 			gm.tm.SetNewScore();
 			// The Trixball round ends once 10 shots have been scored.
-			if(gm.tm.GetShots() == 10)
+			if(gm.tm.GetShots() == gm.tm.GetTotalShots())
 			{
 				gm.tm.EndGame();
 			}
